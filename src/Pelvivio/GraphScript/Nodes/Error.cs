@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Pelvivio.GraphScript.Nodes
 {
 	/// <summary>
-	/// Fires its output without logging the stored ErrorText.
+	/// Logs the stored ErrorText as an error, then fires its output.
 	/// </summary>
 	class Error : Node
 	{
@@ -19,6 +19,7 @@ namespace Pelvivio.GraphScript.Nodes
 		}
         internal void Input_in(GraphInstance.Context graph_context)
         {
+            Debug.LogError(graph_context.GetNodeDataValues(this)[(int)Fields.ErrorText]);
             FireOutput(graph_context, m_Output_out);
         }
 }

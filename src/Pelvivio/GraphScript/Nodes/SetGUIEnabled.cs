@@ -3,7 +3,7 @@ namespace Pelvivio.GraphScript.Nodes
     using UnityEngine;
 
     /// <summary>
-    /// Reads the enable flag, then fires done. The value is not applied to anything here.
+    /// Applies the enable flag to GUI.enabled, then fires done.
     /// </summary>
     class SetGUIEnabled : Node
     {
@@ -21,6 +21,7 @@ namespace Pelvivio.GraphScript.Nodes
             bool enable = (bool)(m_Variables_in_enable.Length > 0 ?
                                       m_Variables_in_enable[0].GetValue (graph_context) :
                                       graph_context.GetNodeDataValues(this)[ (int)Fields.Enable ]);
+            GUI.enabled = enable;
 
             FireOutput(graph_context, m_Output_done);
         }
