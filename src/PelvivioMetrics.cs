@@ -111,7 +111,12 @@ public class PelvivioMetrics : MonoBehaviour
 	/// </summary>
 	private class MetricPost
 	{
-		private const string BaseUrl = "https://metrics-backend.example/_ah/api/redball_tracking/v1/";
+		private const string DefaultBaseUrl = "https://metrics-backend.example/_ah/api/redball_tracking/v1/";
+		// The environment variable PELVIVIO_METRICS_URL points the posts at another backend.
+		private static string BaseUrl
+		{
+			get { return System.Environment.GetEnvironmentVariable( "PELVIVIO_METRICS_URL" ) ?? DefaultBaseUrl; }
+		}
 		private static readonly Dictionary<string, string> Header;
 
 		private readonly string m_Metric;
