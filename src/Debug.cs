@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Global Debug whose every method has an empty body, so calls through it produce no output.
+/// Global Debug: forwards every log to the engine's Debug.
 /// </summary>
 public class Debug
 {
@@ -11,29 +11,36 @@ public class Debug
 
 	public static void LogRini( object message )
 	{
+		UnityEngine.Debug.Log( message );
 	}
 
 	public static void Log( object message )
 	{
+		UnityEngine.Debug.Log( message );
 	}
 
 	public static void Log( object message, Object context )
 	{
+		UnityEngine.Debug.Log( message, context );
 	}
 
 	public static void LogError( object message )
 	{
+		UnityEngine.Debug.LogError( message );
 	}
 
 	public static void LogError( object message, Object context )
 	{
+		UnityEngine.Debug.LogError( message, context );
 	}
 
 	public static void LogWarning( object message )
 	{
+		UnityEngine.Debug.LogWarning( message );
 	}
 
 	public static void LogWarning( object message, Object context )
 	{
+		UnityEngine.Debug.LogWarning( message, context );
 	}
 }

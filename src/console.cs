@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The Track method here currently does nothing, so values never reach the ConsoleObject through
-/// it.
+/// Tracks named values on the on-screen ConsoleObject, made on first use.
 /// </summary>
 public static class Console
 {
@@ -39,6 +38,8 @@ public static class Console
 
     public static void Track( string name, object val )
     {
+        Verify();
+        co.Track( name, val == null ? "null" : val.ToString() );
     }
 }
 
@@ -51,9 +52,8 @@ public class ConsoleVar
 
     public ConsoleVar( string name, string val )
     {
-        // The terminating NUL becomes part of the name, and ConsoleObject.Track compares names
-        // that carry the same suffix.
-        this.name = name+'\0';
+        // ConsoleObject.Track compares names that carry the same suffix.
+        this.name = name+Console.nameSuffix;
         Refresh( val );
     }
 
