@@ -29,16 +29,16 @@ public class MetricsTests : EngineTest
             probe.Stop();
             m_Listener.Prefixes.Add( Url );
             m_Listener.Start();
-            Task.Run( Serve );
+            new Thread( Serve ) { IsBackground = true }.Start();
             Environment.SetEnvironmentVariable( "PELVIVIO_METRICS_URL", Url );
         }
 
-        async Task Serve()
+        void Serve()
         {
             while( true )
             {
                 HttpListenerContext context;
-                try { context = await m_Listener.GetContextAsync(); }
+                try { context = m_Listener.GetContext(); }
                 catch( Exception ) { return; }
                 string body = new StreamReader( context.Request.InputStream ).ReadToEnd();
                 lock( Posts )
@@ -67,25 +67,34 @@ public class MetricsTests : EngineTest
 
     static float ms_Clock;
 
-    static void FramesUntil( Func<bool> done )
+    // A run of the game is a new process: its queue starts empty and with no wait.
+    static void NewRun()
     {
-        for( int frame = 0; frame < 2000 && !done(); frame++ )
+        ( (IList)typeof( PelvivioMetrics ).GetField( "m_MetricPostQueue", BindingFlags.NonPublic | BindingFlags.Static ).GetValue( null ) ).Clear();
+        typeof( PelvivioMetrics ).GetField( "m_Retry", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
+    }
+
+    // Frames of a quarter second, each long enough in real time for a post on loopback to be answered.
+    static async Task FramesUntil( Func<bool> done )
+    {
+        for( int frame = 0; frame < 200 && !done(); frame++ )
         {
             EngineHost.Step( 0.25f );
             ms_Clock += 0.25f;
-            Thread.Sleep( 2 );
+            await Task.Delay( 20 );
         }
         Assert.True( done() );
     }
 
     [Fact]
-    public void TrackedEventIsPostedAsJsonWithItsParametersAndDefaults()
+    public async Task TrackedEventIsPostedAsJsonWithItsParametersAndDefaults()
     {
         using( var backend = new Backend() )
         {
+            NewRun();
             new GameObject( "metrics" ).AddComponent<PelvivioMetrics>();
             PelvivioMetrics.TrackLevelStart( 2, "harbour" );
-            FramesUntil( () => backend.Received( "trackLevelStart" ).Count > 0 );
+            await FramesUntil( () => backend.Received( "trackLevelStart" ).Count > 0 );
 
             Dictionary<string, object> body = backend.Received( "trackLevelStart" )[ 0 ].Value;
             Assert.Equal( 2L, body[ "level_index" ] );
@@ -99,28 +108,27 @@ public class MetricsTests : EngineTest
     }
 
     [Fact]
-    public void FailedEventWaitsLongerEachTimeIsSavedOnQuitAndSentByTheNextRun()
+    public async Task FailedEventWaitsLongerEachTimeIsSavedOnQuitAndSentByTheNextRun()
     {
         using( var backend = new Backend() )
         {
             backend.Status = 500;
+            NewRun();
             new GameObject( "metrics" ).AddComponent<PelvivioMetrics>();
             PelvivioMetrics.TrackItemUsed( "rope" );
-            FramesUntil( () => backend.Received( "trackItemUsed" ).Count >= 3 );
+            await FramesUntil( () => backend.Received( "trackItemUsed" ).Count >= 3 );
             var tries = backend.Received( "trackItemUsed" );
-            Assert.True( tries[ 2 ].Key - tries[ 1 ].Key > tries[ 1 ].Key - tries[ 0 ].Key );
+            Assert.True( tries[ 2 ].Key - tries[ 1 ].Key > 2 * ( tries[ 1 ].Key - tries[ 0 ].Key ) );
 
             EngineHost.Quit();
             string file = Path.Combine( Folder, "metrics.dat" );
             Assert.Contains( "trackItemUsed", File.ReadAllText( file ) );
 
-            // The next run is a new process: its queue starts empty and with no wait.
-            ( (IList)typeof( PelvivioMetrics ).GetField( "m_MetricPostQueue", BindingFlags.NonPublic | BindingFlags.Static ).GetValue( null ) ).Clear();
-            typeof( PelvivioMetrics ).GetField( "m_Retry", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
+            NewRun();
             backend.Status = 200;
             new GameObject( "metrics" ).AddComponent<PelvivioMetrics>();
             Assert.False( File.Exists( file ) );
-            FramesUntil( () => backend.Received( "trackItemUsed" ).Count > 3 );
+            await FramesUntil( () => backend.Received( "trackItemUsed" ).Count > 3 );
             Assert.Equal( tries[ 0 ].Value[ "time" ], backend.Received( "trackItemUsed" )[ 3 ].Value[ "time" ] );
         }
     }
