@@ -8,7 +8,7 @@ namespace Pelvivio
 	public class Debug
 	{
 		/// <summary>
-		/// Forwards to the global Debug, so output depends on which bodies that class has.
+		/// Forwards to the global Debug, which hands each log on to the engine.
 		/// </summary>
 		public Debug()
 		{}
