@@ -69,6 +69,10 @@ public class PelvivioPIDController<T>
 		m_P = m_Calculator.Zero();
 		m_I = m_Calculator.Zero();
 		m_D = m_Calculator.Zero();
+		for ( int i = 0; i < m_Buffer.Length; ++i )
+		{
+			m_Buffer[ i ] = m_Calculator.Zero();
+		}
 	}
 
 	public void SetGain( float p, float i, float d )

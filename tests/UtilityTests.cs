@@ -108,6 +108,9 @@ public class UtilityTests : EngineTest
         Assert.Equal( new Vector3( 2, 0, 0 ), integral.GetOutput() );
         integral.Update( new Vector3( 4, 0, 0 ), Vector3.zero, 0.5f );
         Assert.Equal( new Vector3( 3, 0, 0 ), integral.GetOutput() );
+        integral.Clear();
+        integral.Update( new Vector3( 1, 0, 0 ), Vector3.zero, 1 );
+        Assert.Equal( new Vector3( 1, 0, 0 ), integral.GetOutput() );
 
         var derivative = new PelvivioPIDController<Vector2>( new PelvivioPIDCalculatorVector2(), 1, 0, 1 );
         derivative.Update( new Vector2( 1, 0 ), Vector2.zero, 0.5f );
