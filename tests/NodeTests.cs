@@ -52,14 +52,17 @@ public class NodeTests : EngineTest
             "SetVariable in~sum out~copy done>12.nulify",
             "Nulify in_object~copy done>13.check",
             "IsValidObject in_object~copy no>14.print",
-            "Print Prefix:string=checked_ in_text~s1",
+            "Print Prefix:string=checked_ in_text~s1 printed>29.in",
             "Variable two:int=2", "Variable three:int=3", "Variable five:int=5", "Variable half:float=0.5",
             "Variable s1:string=hel", "Variable s2:string=lo", "Variable flag:bool=true",
             "Variable sum:object=", "Variable fsum:object=", "Variable str:object=", "Variable vsum:object=",
-            "Variable rnd:object=", "Variable copy:object=", "ExternalVariable v:object=" ),
+            "Variable rnd:object=", "Variable copy:object=", "ExternalVariable v:object=",
+            "Random Min:object= Max:float=4 out_value~rnd out>30.print",
+            "Print Prefix:string=empty_min: in_text~rnd" ),
             Var( "v", new Vector3( 1, 2, 3 ) ) );
         Frames( 1 );
-        foreach( string line in new[] { "got:5", "got:2.5", "got:hello", "got:" + new Vector3( 2, 4, 6 ), "got:4", "checked_hel" } )
+        foreach( string line in new[] { "got:5", "got:2.5", "got:hello", "got:" + new Vector3( 2, 4, 6 ), "got:4", "checked_hel",
+                                        "Failed to convert  to float", "empty_min:NaN" } )
             Assert.Contains( line, Log );
     }
 

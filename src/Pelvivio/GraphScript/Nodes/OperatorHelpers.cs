@@ -12,7 +12,7 @@ namespace Pelvivio.GraphScript.Nodes
             bool success = ObjectToFloat ( obj, out out_float );
             if (!success)
             {
-                UnityEngine.Debug.LogError ( "Failed to convert " + obj.ToString () + " to float" );
+                UnityEngine.Debug.LogError ( "Failed to convert " + obj + " to float" );
             }
 
             return out_float;
