@@ -62,12 +62,15 @@ public class GraphScriptTests : EngineTest
             "Variable one:int=1" ) );
         Run( Graph( "parent",
             "Main start>1.go",
-            "ExternalGraph Graph:string=sub InternalData:object= value~total progress>2.print done>3.print",
+            "ExternalGraph Graph:string=sub InternalData:object= value~total value~spare progress>2.print done>3.print",
             "Print Prefix:string=progress= in_text~total",
             "Print Prefix:string=done= in_text~total",
-            "Variable total:int=1" ) );
+            "Variable total:int=1",
+            "Variable spare:int=500" ) );
 
         Frames( 1 );
+        // Of two links, the first is used both ways.
+        Assert.Contains( "More than one variable link", Log );
         Assert.Contains( "progress=2", Log );
         Assert.DoesNotContain( "done=", Log );
         Frames( 1 );

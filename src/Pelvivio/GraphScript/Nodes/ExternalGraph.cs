@@ -54,7 +54,7 @@ namespace Pelvivio.GraphScript.Nodes
 					if( variables.Length > 1 )
 						Debug.LogWarning(string.Format("{0} {1} - More than one variable link provided for variable input {2}, only the first will be used.",
 						                               parent_context, this, variable.Name) );
-					if( variables.Length == 1 )
+					if( variables.Length > 0 )
 						variable.SetValue( variables[0].GetValue( parent_context ) );
 				}
 			}
@@ -110,9 +110,9 @@ namespace Pelvivio.GraphScript.Nodes
 				{
 					Variable[] variables_acc    = m_Variables[ variable.Name ];
 					if( variables_acc.Length > 1 )
-						Debug.LogWarning(string.Format("{0} {1} - More than variable link provided for variable input {2}, only the first will be used.",
+						Debug.LogWarning(string.Format("{0} {1} - More than one variable link provided for variable input {2}, only the first will be used.",
 						                               graph_context, this, variable.Name) );
-					if( variables_acc.Length == 1 )
+					if( variables_acc.Length > 0 )
 						variables_acc[0].SetValue( graph_context, variable.GetValue() );
 				}
 			}
