@@ -88,11 +88,18 @@ public class GraphScriptTests : EngineTest
         target.AddComponent<GraphScriptComponent>();
         GraphScriptComponent setter = Run( Graph( "setter",
             "Main start>1.set",
-            "SetGraphScript Graph:string=greeter ManualUpdate:bool=false in_object~target",
-            "ExternalVariable target:object=" ) );
-        setter.ExternalVariables = new[] { new Processor.ExternalVariable( "target", target ) };
+            "SetGraphScript Graph:string=greeter ManualUpdate:bool=false in_object~target done>3.set",
+            "ExternalVariable target:object=",
+            "SetGraphScript Graph:string=missing ManualUpdate:bool=false in_object~other done>4.print",
+            "Print Prefix:string=missing_done in_text~mark",
+            "ExternalVariable other:object=",
+            "Variable mark:string=!" ) );
+        setter.ExternalVariables = new[] { new Processor.ExternalVariable( "target", target ),
+                                           new Processor.ExternalVariable( "other", new GameObject( "other" ) ) };
 
         Frames( 2 );
+        Assert.Contains( "Failed to instantiate ai with graph missing", Log );
+        Assert.Contains( "missing_done!", Log );
         Assert.Contains( "greeted!", Log );
         Assert.Equal( "greeter", target.GetComponent<GraphScriptComponent>().GraphScript.name );
     }

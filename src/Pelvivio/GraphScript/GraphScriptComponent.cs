@@ -28,6 +28,8 @@ namespace Pelvivio.GraphScript
         public void Initialise()
         {
             Release();
+            if( GraphScript == null )
+                return;
 
             m_Processor = new Processor( GraphScript.name, gameObject, GraphScript );
             m_Processor.Reset();
