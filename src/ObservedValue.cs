@@ -26,15 +26,14 @@ public class ObservedValue<ValueType> :IObservedValue
             m_Value = value; // Member var is only edited after we finished
             // using the old value in the invoke
 
-            // Invoke the observers, even if the value has not changed
-            foreach( OnValueChanged observer in m_OnValueChangedObservers )
+            // Invoke the observers, even if the value has not changed; a copy of each list is walked,
+            // so an observer may add or remove observers during this call.
+            foreach( OnValueChanged observer in m_OnValueChangedObservers.ToArray() )
             {
-                // An observer that adds or removes observers during this call breaks the
-                // enumeration.
                 observer( Context, old_value, m_Value );
             }
 
-            foreach( OnValueChangedGeneric observer in m_OnValueChangedGenericObservers )
+            foreach( OnValueChangedGeneric observer in m_OnValueChangedGenericObservers.ToArray() )
             {
                 observer( this, Context, old_value, m_Value );
             }

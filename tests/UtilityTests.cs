@@ -152,6 +152,14 @@ public class UtilityTests : EngineTest
         calls.Clear();
         value.Value = 3;
         Assert.Equal( new[] { "raw 3" }, calls );
+
+        // An observer that removes itself during a set leaves the others told.
+        ObservedValue<int>.OnValueChanged once = null;
+        once = ( context, before, after ) => { calls.Add( "once" ); value.RemoveObserver( once ); };
+        value.AddObserver( once );
+        calls.Clear();
+        value.Value = 4;
+        Assert.Equal( new[] { "once", "raw 4" }, calls );
     }
 
     [Fact]
