@@ -203,6 +203,15 @@ public class UtilityTests : EngineTest
         Messaging.DeRegisterMessage( "util::ping", handler );
         Messaging.SendMessage( "util::ping", new { a = 3 } );
         Assert.Equal( new[] { "n=1", "a=2" }, received );
+
+        // A handler that deregisters itself while invoked leaves the next one called.
+        Messaging.MessageHandler once = null;
+        once = ( args ) => { received.Add( "once" ); Messaging.DeRegisterMessage( "util::ping", once ); };
+        Messaging.RegisterMessage( "util::ping", once );
+        Messaging.RegisterMessage( "util::ping", handler );
+        Messaging.SendMessage( "util::ping", new { a = 4 } );
+        Messaging.SendMessage( "util::ping", new { a = 5 } );
+        Assert.Equal( new[] { "n=1", "a=2", "once", "a=4", "a=5" }, received );
     }
 
     [Fact]

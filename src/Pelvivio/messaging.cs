@@ -116,9 +116,9 @@ namespace Pelvivio
 			// Invoke each stored handler with the data.
 			if( _messageHandlers.ContainsKey(message))
 			{
-				// A handler that registers or removes a handler for this same message while
-				// running breaks this enumeration.
-				foreach( MessageHandler handler in _messageHandlers[message])
+				// A copy is walked, so a handler may register or remove a handler for this same
+				// message while running.
+				foreach( MessageHandler handler in _messageHandlers[message].ToArray())
 				{
 					handler(arguments);
 				}
