@@ -9,7 +9,7 @@ public class GraphScriptTests : EngineTest
     public void GraphAssetRunsMainOnceOnEachObjectInItsOwnContext()
     {
         WriteGraph( Graph( "counter",
-            "Main start>1.add",
+            "Main start>1.add old>2.print",
             "AddVariable in_1~count in_2~one out~count added>2.print",
             "Print Prefix:string=count= in_text~count",
             "Variable count:int=0",
@@ -19,6 +19,8 @@ public class GraphScriptTests : EngineTest
         Run( Resources.Load<GraphTemplate>( "counter" ), "second" );
         Frames( 3 );
 
+        // An output the node type no longer has is reported and left off.
+        Assert.Contains( "Unable to find member m_Output_old for node Main.", Log );
         Assert.Equal( 2, Log.Split( "count=1" ).Length - 1 );
         Assert.DoesNotContain( "count=2", Log );
     }

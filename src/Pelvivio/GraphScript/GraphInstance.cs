@@ -154,12 +154,12 @@ namespace Pelvivio.GraphScript
                         FieldInfo field = (FieldInfo)type.GetField( member_name, BindingFlags.Instance | BindingFlags.NonPublic );
                         if(field == null)
                         {
-                            // Only logs, so the SetValue below then throws on the null field.
+                            // Only logs; the connection is left off the node.
                             Debug.LogError(string.Format("Unable to find member {0} for node {1}.", member_name, node_description.Name));
                         }
-
-                        // Assign the copy to the node
-                        field.SetValue(node, receivers);
+                        else
+                            // Assign the copy to the node
+                            field.SetValue(node, receivers);
                     }
                     // For all links on this connection
                     for(int link_index = 0; link_index < connection_description.Count; link_index++)
