@@ -58,10 +58,12 @@ public class GraphScriptTests : EngineTest
             "Start Name:string=go start>1.add",
             "AddVariable in_1~value in_2~one out~value added>2.in added>3.load",
             "Output Id:hash=progress",
-            "LoadScene Scene:string=harbour Internal:object= loaded>4.in",
+            "LoadScene Scene:string=harbour Internal:object= loaded>7.in loaded>4.in",
             "Return Id:hash=done",
             "ExternalVariable value:int=0",
-            "Variable one:int=1" ) );
+            "Variable one:int=1",
+            "Return Id:hash=abort" ) );
+        // The parent links no output to the return abort.
         Run( Graph( "parent",
             "Main start>1.go",
             "ExternalGraph Graph:string=sub InternalData:object= value~total value~spare progress>2.print done>3.print",

@@ -122,8 +122,8 @@ namespace Pelvivio.GraphScript.Nodes
 			{
 				foreach( int item in subGraph.ReturnNodesFired )
 				{
-					// No ContainsKey check here, so a return node with no linked output throws.
-					FireOutput( graph_context, m_Outputs[item] );
+					if( m_Outputs.ContainsKey(item) )
+						FireOutput( graph_context, m_Outputs[item] );
 				}
 				subGraph.ReturnNodesFired.Clear();
 
