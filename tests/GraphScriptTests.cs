@@ -63,14 +63,16 @@ public class GraphScriptTests : EngineTest
             "ExternalVariable value:int=0",
             "Variable one:int=1",
             "Return Id:hash=abort" ) );
-        // The parent links no output to the return abort.
+        // The parent links no output to the return abort; its never-fired start fills the five
+        // inputs, then links again to one of them.
         Run( Graph( "parent",
             "Main start>1.go",
             "ExternalGraph Graph:string=sub InternalData:object= value~total value~spare progress>2.print done>3.print",
             "Print Prefix:string=progress= in_text~total",
             "Print Prefix:string=done= in_text~total",
             "Variable total:int=1",
-            "Variable spare:int=500" ) );
+            "Variable spare:int=500",
+            "Start Name:string=never start>1.a start>1.b start>1.c start>1.d start>1.go" ) );
 
         Frames( 1 );
         // Of two links, the first is used both ways.

@@ -174,10 +174,6 @@ namespace Pelvivio.GraphScript
                         if(to_node.GetType() == typeof(ExternalGraph))
                         {
                             ExternalGraph eg = (ExternalGraph)to_node;
-                            // The input table has a fixed size. Once every slot is taken, even a
-                            // repeated name throws.
-                            if(eg.m_InputsRegistered == eg.m_InputNames.Length)
-                                throw new Exception( string.Format("Trying to create an External Graph with more than {0} connections.", eg.m_InputNames.Length) );
                             // if we dont already know about this input
                             int foundInput = -1;
                             for( int i=0;i<eg.m_InputsRegistered;i++)
@@ -190,6 +186,9 @@ namespace Pelvivio.GraphScript
                             }
                             if( foundInput == -1 ) // insert newly found input
                             {
+                                // The input table has a fixed size; a new name past it throws.
+                                if(eg.m_InputsRegistered == eg.m_InputNames.Length)
+                                    throw new Exception( string.Format("Trying to create an External Graph with more than {0} connections.", eg.m_InputNames.Length) );
                                 foundInput = eg.m_InputsRegistered;
                                 eg.m_InputsRegistered++;
                                 // Input names get slots in the order they are first seen.
