@@ -100,6 +100,7 @@ public class NodeTests : EngineTest
         var child = new GameObject( "child" );
         child.transform.position = new Vector3( 1, 2, 3 );
         var junk = new GameObject( "junk" );
+        var crowd = new GameObject( "crowd" );
         GraphScriptComponent runner = Run( Graph( "objects",
             "Main start>1.activate",
             "ActivateObject in_object~camera activated>2.attach",
@@ -112,14 +113,14 @@ public class NodeTests : EngineTest
             "GetParentObject in_object~found out_parent~up found>9.get",
             "GetName in_object~up out_name~name got>10.print",
             "Print Prefix:string=obj: in_text~pos in_text~name printed>11.despawn",
-            "Despawn in_objects~junk",
+            "Despawn in_objects~junk in_objects~crowd",
             "Start Name:string=off start>13.deactivate",
             "DeactivateObject in_object~camera",
             "Variable scale:float=2", "Variable pos:object=", "Variable found:object=", "Variable up:object=",
             "Variable name:object=", "ExternalVariable camera:object=", "ExternalVariable child:object=",
             "ExternalVariable parent:object=", "ExternalVariable where:object=", "ExternalVariable target:object=",
-            "ExternalVariable junk:object=" ),
-            Var( "camera", camera ), Var( "child", child ), Var( "parent", parent ), Var( "junk", junk ),
+            "ExternalVariable junk:object=", "ExternalVariable crowd:object=" ),
+            Var( "camera", camera ), Var( "child", child ), Var( "parent", parent ), Var( "junk", junk ), Var( "crowd", new[] { crowd } ),
             Var( "where", new Vector3( 10, 0, 0 ) ), Var( "target", new Vector3( 20, 5, 0 ) ) );
         runner.StartNodeToMessagesPairs = new[] {
             new GraphScriptComponent.StartNodeToMessagesPair { StartNode = "off", Messages = new[] { "local::off" } } };
@@ -133,6 +134,8 @@ public class NodeTests : EngineTest
         Assert.Contains( "obj:parent", Log );
         Assert.Equal( new Vector3( 1, 0, 0 ), parent.transform.rotation * Vector3.forward );
         Assert.True( junk == null );
+        // A typed array, as the active-units node gives, is despawned too.
+        Assert.True( crowd == null );
 
         Messaging.SendMessage( Messaging.CreateNamespacedMessage( runner.gameObject, "local::off" ) );
         Frames( 1 );

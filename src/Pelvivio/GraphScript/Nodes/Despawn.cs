@@ -21,7 +21,7 @@ namespace Pelvivio.GraphScript.Nodes
                 object value = v.GetValue(graph_context);
 			    if( value != null )
                 {
-                    if( value.GetType() == typeof(object[]) )
+                    if( value is object[] )
                     {
                         object[] array = (object[])value;
                         // Each element is cast to UnityEngine.Object, so a non-Unity element
