@@ -30,7 +30,7 @@ namespace Pelvivio.GraphScript.Nodes
                             UnityEngine.Object.Destroy( o );
                     }
                     else if( value is UnityEngine.Object )
-                        UnityEngine.Object.Destroy( (GameObject)value );
+                        UnityEngine.Object.Destroy( (UnityEngine.Object)value );
                 }
                 // The variable is cleared even when it was already null, so no script keeps a
                 // reference to a destroyed object.
