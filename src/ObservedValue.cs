@@ -42,8 +42,7 @@ public class ObservedValue<ValueType> :IObservedValue
     // -------------------------
     public override string ToString()
     {
-        // Throws if the value is null.
-        return Value.ToString();
+        return Value == null ? "null" : Value.ToString();
     }
     // -----------------------
     public object GetValueRaw()
