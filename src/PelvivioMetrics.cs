@@ -205,7 +205,12 @@ public class PelvivioMetrics : MonoBehaviour
 				if ( result == ProcessResult.Error )
 				{
 					Debug.LogWarning( "Metrics Error: " + m_Request.error );
+					m_Request.Dispose();
 					m_Request = null; // Retry by recreating the request
+				}
+				else
+				{
+					m_Request.Dispose();
 				}
 			}
 

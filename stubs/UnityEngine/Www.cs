@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW
+    public class WWW : IDisposable
     {
         static readonly HttpClient m_Client = new HttpClient();
 
@@ -82,6 +82,12 @@ namespace UnityEngine
         public string text
         {
             get { lock( m_Lock ) return m_Text ?? ""; }
+        }
+
+        // The request's own task frees its message when it ends, so a finished request holds
+        // nothing more to free.
+        public void Dispose()
+        {
         }
     }
 }
