@@ -151,7 +151,7 @@ namespace Pelvivio.GraphScript
                         string member_name = "m_Output_"+connection_description.Name;
 
                         // Find the field
-                        FieldInfo field = (FieldInfo)type.GetField( member_name, BindingFlags.Instance | BindingFlags.NonPublic );
+                        FieldInfo field = type.GetField( member_name, BindingFlags.Instance | BindingFlags.NonPublic );
                         if(field == null)
                         {
                             // Only logs; the connection is left off the node.
@@ -203,7 +203,7 @@ namespace Pelvivio.GraphScript
 
                             // Binds the target's Input_<name> method as a Receiver. This throws if
                             // the method is missing or its signature differs.
-                            Node.Receiver handler = (Node.Receiver)Delegate.CreateDelegate( System.Type.GetType("Pelvivio.GraphScript.Nodes.Node+Receiver"), to_node, member_name_to );
+                            Node.Receiver handler = (Node.Receiver)Delegate.CreateDelegate( typeof(Node.Receiver), to_node, member_name_to );
                             receivers[link_index] = handler;
                         }
 
@@ -385,7 +385,7 @@ namespace Pelvivio.GraphScript
         internal static void ReleaseGraph(GraphInstance graph, Context graph_context)
         {
             // notify all nodes of the destruction
-            foreach(Node node in graph.m_NodeInstances as Node[])
+            foreach(Node node in graph.m_NodeInstances)
                 node.OnDestroy(graph_context);
 
             graph.m_UseCount--;

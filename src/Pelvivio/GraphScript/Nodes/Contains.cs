@@ -20,7 +20,7 @@ namespace Pelvivio.GraphScript.Nodes
         internal void Input_check(GraphInstance.Context graph_context)
         {
 			object[] list = (object[])m_Variables_in_list[0].GetValue( graph_context );
-			object item = (object)m_Variables_in_item[0].GetValue( graph_context );
+			object item = m_Variables_in_item[0].GetValue( graph_context );
 			bool contains  = false;
 			foreach( object current_item in list )
 			{

@@ -16,7 +16,7 @@ namespace Pelvivio.GraphScript.Nodes
 		}
         internal void Input_count(GraphInstance.Context graph_context)
         {
-			object list = (object)m_Variables_in_list[0].GetValue( graph_context );
+			object list = m_Variables_in_list[0].GetValue( graph_context );
 
 			// Typed arrays such as string[] pass this test through array covariance.
 			int count = ( list is object[] ) ? ((object[])list).Length : 0;

@@ -141,7 +141,7 @@ namespace Pelvivio.GraphScript.Nodes
 				
 				
 				// Re-adding itself to the open nodes keeps it ticking until a return fires.
-				graph_context.OpenNodes.Add((Node)this);
+				graph_context.OpenNodes.Add(this);
 			}
 		}
 		internal override void OnDestroy(GraphInstance.Context graph_context )
