@@ -17,7 +17,7 @@ namespace Pelvivio
 			// -----------
 			public MessageData( object data )
 			{
-				{_data = data;}
+				_data = data;
 			}
 		
 			// -------

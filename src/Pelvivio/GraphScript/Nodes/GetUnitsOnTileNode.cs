@@ -27,8 +27,7 @@ namespace Pelvivio.GraphScript.Nodes
 				{
 					if (m_Variables_out_unit_list != null && m_Variables_out_unit_list.Length > 0)
 					{
-						object[] units = null;
-						units = tileNode.units.ToArray();
+						object[] units = tileNode.units.ToArray();
 						m_Variables_out_unit_list[0].SetValue( graph_context, units );
 						// An empty tile sets the output to an empty array, and a later tile may
 						// overwrite it.

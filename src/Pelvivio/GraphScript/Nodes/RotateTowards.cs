@@ -15,7 +15,7 @@ namespace Pelvivio.GraphScript.Nodes
         {
             Vector3 objectPosition = rotatee.transform.position;
             // The height difference is zeroed below, so the objects only yaw and never tilt.
-            Vector3 toVector = look_at_point- objectPosition;;
+            Vector3 toVector = look_at_point- objectPosition;
             // Flatten vector
             toVector.y = 0;
 

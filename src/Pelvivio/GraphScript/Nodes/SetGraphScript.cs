@@ -25,8 +25,7 @@ namespace Pelvivio.GraphScript.Nodes
 
             if (obj != null)
             {
-                GraphScriptComponent com = null;
-                com = obj.GetComponent <GraphScriptComponent>();
+                GraphScriptComponent com = obj.GetComponent <GraphScriptComponent>();
                 // An existing component is reused, so this replaces its graph rather than stacking
                 // a second one.
                 if (com == null)
