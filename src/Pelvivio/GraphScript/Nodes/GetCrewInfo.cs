@@ -19,10 +19,10 @@ namespace Pelvivio.GraphScript.Nodes
         internal void Input_get(GraphInstance.Context graph_context)
         {
 			// A non-string input becomes null, and TryGetValue then throws on a null key.
-			string playerId = m_Variables_in_crew_name[0].GetValue( graph_context ) as string;
+			string crewId = m_Variables_in_crew_name[0].GetValue( graph_context ) as string;
 
             CrewMemberTemplate crewMemberTemplate = null;
-            if (!Configure.CrewTemplates.TryGetValue(playerId, out crewMemberTemplate))
+            if (!Configure.CrewTemplates.TryGetValue(crewId, out crewMemberTemplate))
             {
                 FireOutput(graph_context, m_Output_not_found);
                 return;

@@ -28,12 +28,12 @@ namespace Pelvivio.GraphScript.Nodes
 
             int i = 0;
             //get a list of crew members in configure
-            foreach (var crewTemplate in Configure.CrewTemplates.Keys)
+            foreach (var crewId in Configure.CrewTemplates.Keys)
             {
                 //if the crew id is not in the player roster, add it to the list of locked crew
-                if (!Player.IsCrewMember(crewTemplate))
+                if (!Player.IsCrewMember(crewId))
                 {
-                    lockedCrewIds[i] = crewTemplate;
+                    lockedCrewIds[i] = crewId;
                     i++;
                 }
 			}

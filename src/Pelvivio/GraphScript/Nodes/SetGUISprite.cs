@@ -23,14 +23,14 @@ namespace Pelvivio.GraphScript.Nodes
             UnityEngine.UI.Image spr = obj.GetComponentInChildren<UnityEngine.UI.Image>();
             if ( spr != null )
             {
-                string graph_name = (string)(m_Variables_in_name.Length > 0 ?
+                string sprite_name = (string)(m_Variables_in_name.Length > 0 ?
                                           m_Variables_in_name[0].GetValue (graph_context) :
                                           graph_context.GetNodeDataValues(this)[ (int)Fields.Name ]);
                 // Resources.Load returns null for a missing path. The image is then left with no
                 // sprite and an error is logged.
-                spr.sprite = Resources.Load < Sprite > ( graph_name );
+                spr.sprite = Resources.Load < Sprite > ( sprite_name );
                 if ( spr.sprite == null )
-                    Debug.LogError ( "Unable to find sprite " + graph_name );
+                    Debug.LogError ( "Unable to find sprite " + sprite_name );
             }
             FireOutput(graph_context, m_Output_done);
         }

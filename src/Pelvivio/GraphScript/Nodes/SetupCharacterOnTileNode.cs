@@ -14,14 +14,14 @@ namespace Pelvivio.GraphScript.Nodes
 
         internal void Input_setup(GraphInstance.Context graph_context)
         {
-            GameObject detail_spawn = m_Variables_in_tile_node[0].GetValue(graph_context) as GameObject;
-            GameObject duplicate = m_Variables_in_character[0].GetValue(graph_context) as GameObject;
+            GameObject tile_node_object = m_Variables_in_tile_node[0].GetValue(graph_context) as GameObject;
+            GameObject character = m_Variables_in_character[0].GetValue(graph_context) as GameObject;
 
             // A null tile object, or a tile with no TileNode, throws.
-            TileNode tile_node = detail_spawn.GetComponent<TileNode> ();
+            TileNode tile_node = tile_node_object.GetComponent<TileNode> ();
 
             //mapnav
-            Unit unit = (Unit)NaviUnit.InitResourceUnit( duplicate, tile_node.mapnav, tile_node );
+            Unit unit = (Unit)NaviUnit.InitResourceUnit( character, tile_node.mapnav, tile_node );
 
             // Set the unit type
             CrewMemberInstance cm = Player.GetCrewMember (unit.name);
@@ -47,7 +47,7 @@ namespace Pelvivio.GraphScript.Nodes
                 // Each gear name loads a prefab under brawl_prefabs/cards. The temporary instance
                 // is destroyed once ShowAttachment has used it.
                 GameObject attachment = (GameObject)GameObject.Instantiate(Resources.Load("brawl_prefabs/cards/" + card_gear));
-                BoneAttachment.ShowAttachment(duplicate, attachment);
+                BoneAttachment.ShowAttachment(character, attachment);
                 GameObject.Destroy(attachment);
             }
 
