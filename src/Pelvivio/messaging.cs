@@ -137,12 +137,12 @@ namespace Pelvivio
 				PropertyDescriptorCollection props = TypeDescriptor.GetProperties(properties);
 				foreach( PropertyDescriptor prop in props )
 				{
-					object var = prop.GetValue(properties);
+					object value = prop.GetValue(properties);
 					// Properties whose value is null are left out, so handlers must check for
 					// missing keys.
-					if( var != null )
+					if( value != null )
 					{
-						args[prop.Name] = new MessageData(var);
+						args[prop.Name] = new MessageData(value);
 					}
 				}
 			}

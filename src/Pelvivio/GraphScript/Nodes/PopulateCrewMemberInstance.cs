@@ -12,9 +12,9 @@ namespace Pelvivio.GraphScript.Nodes
 
         internal void Input_populate(GraphInstance.Context graph_context)
         {
-            foreach (Variable var in m_Variables_in_crew_member)
+            foreach (Variable variable in m_Variables_in_crew_member)
             {
-                GameObject obj = var.GetValue(graph_context) as GameObject;
+                GameObject obj = variable.GetValue(graph_context) as GameObject;
                 if (obj != null)
                 {
                     // For now assume the object is an actor and not a prop

@@ -36,10 +36,10 @@ namespace Pelvivio.GraphScript.Nodes
             if (m_Variables_in_properties.Length > 0)
             {
                 message_arguments = new Dictionary<string, Messaging.MessageData>();
-                foreach (Variable var in m_Variables_in_properties)
+                foreach (Variable variable in m_Variables_in_properties)
                 {
-                    var name = var.GetName(graph_context);
-                    object value = var.GetValue(graph_context);
+                    var name = variable.GetName(graph_context);
+                    object value = variable.GetValue(graph_context);
                     // Keys come from the variable names. A repeated name keeps the last value.
                     message_arguments[name] = new Messaging.MessageData(value);
                 }

@@ -18,9 +18,9 @@ namespace Pelvivio.GraphScript.Nodes
             // throws.
             Vector3 scaleV = scale is Vector3 ? (Vector3)scale : new Vector3 ( (float)scale, (float)scale, (float)scale );
 
-            foreach (Variable var in m_Variables_in_object)
+            foreach (Variable variable in m_Variables_in_object)
             {
-                GameObject obj = var.GetValue(graph_context) as GameObject;
+                GameObject obj = variable.GetValue(graph_context) as GameObject;
                 if (obj != null)
                 {
                     obj.transform.localScale = scaleV;
